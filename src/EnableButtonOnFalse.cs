@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class EnableButtonOnFalse : MonoBehaviour {
+	public Button relatedButton;
+
+	void OnDisable () {
+		relatedButton.interactable=true;
+	}
+}
