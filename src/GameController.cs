@@ -51,15 +51,16 @@ public class GameController : MonoBehaviour
 
     void InitNew()
     {
+        // The spawning of the run before stops, so it neither goes on nor shares enemyInstance.
+        StopAllCoroutines();
         // find game object with tag name "Enemy"
         GameObject[] Enemys = GameObject.FindGameObjectsWithTag("Enemy");
   
         // if exist then destroy
         for (int f = 0; f < Enemys.Length; f++)
         {
-            // Destroy takes effect at the end of the frame, so enemy lookups made later in this
-            // same call still count these objects.
-            Destroy(Enemys[f]);
+            // DestroyImmediate removes them at once, so the new spawn check no longer counts them.
+            DestroyImmediate(Enemys[f]);
         }        
         // Ending or pausing a level sets timeScale to 0. WaitForSeconds in the spawn coroutines
         // uses scaled time and would never finish without this reset.
