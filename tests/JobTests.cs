@@ -140,7 +140,8 @@ public class JobTests
 	{
 		Run("click Level1", "wait 1.1", "kill", "wait 1");
 		Assert.Equal("2", Ui.timerText.text);
-		Assert.Equal((60 - 2.12) / 60, Ui.timeSlider.value, 3);
+		// The slider is set before this frame's step: 105 frames of 0.02 s have passed.
+		Assert.Equal((60 - 2.1) / 60, Ui.timeSlider.value, 4);
 	}
 
 	[Fact]
