@@ -285,11 +285,7 @@ namespace UnityEngine
 				if (invokes.Remove(invoke))
 					Call(invoke.owner, invoke.method);
 			}
-			foreach (var obj in destroyQueue)
-			{
-				obj.destroyed = true;
-				scene.Remove(obj);
-			}
+			destroyQueue.ForEach(Object.DestroyImmediate);
 			destroyQueue.Clear();
 			if (pendingLoad is int index)
 				Load(index);
