@@ -10,10 +10,12 @@ public class Controller : MonoBehaviour {
 	public GameObject soundoffButton;
 	public GameObject musiconButton;
 	public GameObject musicoffButton;
-	private bool hasSoundKey = PlayerPrefs.HasKey("Sound");
-	private bool hasMusicKey = PlayerPrefs.HasKey("Music");
+	private bool hasSoundKey;
+	private bool hasMusicKey;
 	// Use this for initialization
 		void Start () {
+		hasSoundKey = PlayerPrefs.HasKey("Sound");
+		hasMusicKey = PlayerPrefs.HasKey("Music");
 		if(hasSoundKey)
 		{
 			if(PlayerPrefs.GetInt("Sound") == 1)
@@ -133,6 +135,7 @@ public class Controller : MonoBehaviour {
 		{
 			GameController.assignedLevel = 9;
 			PlayerPrefs.SetInt("LoadLevel",10);
+			LodingPanel.SetActive(true);
 			Application.LoadLevel(1);
 		}
 		if(a=="Back")

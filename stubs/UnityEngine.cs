@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -54,9 +55,15 @@ namespace UnityEngine
 			Engine.scene.Add(this);
 		}
 
+		// As in Unity, an error in the constructor or a field initializer is printed and the
+		// component is kept, with the fields that were not set left at their defaults.
 		public T AddComponent<T>() where T : Component, new()
 		{
-			var component = new T { gameObject = this };
+			var component = (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
+			component.gameObject = this;
+			Engine.constructing = true;
+			Engine.Guard(() => typeof(T).GetConstructor(Type.EmptyTypes).Invoke(component, BindingFlags.DoNotWrapExceptions, null, null, null));
+			Engine.constructing = false;
 			components.Add(component);
 			return component;
 		}
@@ -108,7 +115,10 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		public bool enabled = true;
+		// Engine state in Unity, so it holds even where a constructor failed before reaching here.
+		bool disabled;
+
+		public bool enabled { get => !disabled; set => disabled = !value; }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -169,13 +179,13 @@ namespace UnityEngine
 			? File.ReadAllLines(FileName).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]))
 			: new Dictionary<string, int>();
 
-		public static bool HasKey(string key) => Values.ContainsKey(key);
+		public static bool HasKey(string key) => NotConstructing(nameof(HasKey)).ContainsKey(key);
 
-		public static int GetInt(string key) => Values.TryGetValue(key, out int value) ? value : 0;
+		public static int GetInt(string key) => NotConstructing(nameof(GetInt)).TryGetValue(key, out int value) ? value : 0;
 
 		public static void SetInt(string key, int value)
 		{
-			Values[key] = value;
+			NotConstructing(nameof(SetInt))[key] = value;
 			Save();
 		}
 
@@ -185,9 +195,24 @@ namespace UnityEngine
 			Save();
 		}
 
+		// Unity refuses PlayerPrefs in a MonoBehaviour constructor or field initializer.
+		static Dictionary<string, int> NotConstructing(string method)
+		{
+			if (Engine.constructing)
+				throw new UnityException(method + " may not be called from a constructor or field initializer; call it in Awake or Start.");
+			return Values;
+		}
+
 		static void Save()
 		{
 			File.WriteAllLines(FileName, Values.Select(p => p.Key + "=" + p.Value));
+		}
+	}
+
+	public class UnityException : Exception
+	{
+		public UnityException(string message) : base(message)
+		{
 		}
 	}
 
@@ -239,6 +264,7 @@ namespace UnityEngine
 		internal static readonly List<(MonoBehaviour owner, string method, double at)> invokes = new List<(MonoBehaviour, string, double)>();
 		internal static double time;
 		internal static int? pendingLoad;
+		internal static bool constructing;
 
 		public static bool QuitRequested { get; internal set; }
 
@@ -325,7 +351,7 @@ namespace UnityEngine
 		}
 
 		// Script errors are printed and the frame goes on, as in Unity's console.
-		static void Guard(Action action)
+		internal static void Guard(Action action)
 		{
 			try
 			{

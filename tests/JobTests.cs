@@ -51,6 +51,7 @@ public class JobTests
 		Assert.Equal(1, PlayerPrefs.GetInt("Music"));
 		PlayerPrefs.SetInt("Music", 0);
 		Example.Start();
+		Assert.Equal(0, PlayerPrefs.GetInt("Music"));
 		Assert.True(Shows("SoundOn") && Shows("MusicOff"));
 		Assert.False(Shows("SoundOff") || Shows("MusicOn"));
 	}
