@@ -58,9 +58,9 @@ public class Controller : MonoBehaviour {
 	
 	}
 
-	public void buttonAction(string a)
+	public void buttonAction(string buttonName)
 	{
-		if(a=="Play")
+		if(buttonName=="Play")
 		{
 			menus[1].SetActive(true);
 			menus[0].SetActive(false);
@@ -68,112 +68,112 @@ public class Controller : MonoBehaviour {
 
 			PlayerPrefs.SetInt("GameOverAd",1);
 		}
-		if(a=="Level1")
+		if(buttonName=="Level1")
 		{
 			GameController.assignedLevel = 1;
 			PlayerPrefs.SetInt("LoadLevel",1);
 			LodingPanel.SetActive(true);
 			Application.LoadLevel(1);
 		}
-		if(a=="Level2")
+		if(buttonName=="Level2")
 		{
 			GameController.assignedLevel = 2;
 			PlayerPrefs.SetInt("LoadLevel",2);
 			LodingPanel.SetActive(true);
 			Application.LoadLevel(1);
 		}
-		if(a=="Level3")
+		if(buttonName=="Level3")
 		{
 			GameController.assignedLevel = 3;
 			PlayerPrefs.SetInt("LoadLevel",3);
 			LodingPanel.SetActive(true);
 			Application.LoadLevel(1);
 		}
-		if(a=="Level4")
+		if(buttonName=="Level4")
 		{
 			GameController.assignedLevel = 4;
 			PlayerPrefs.SetInt("LoadLevel",4);
 			LodingPanel.SetActive(true);
 			Application.LoadLevel(1);
 		}
-		if(a=="Level5")
+		if(buttonName=="Level5")
 		{
 			GameController.assignedLevel = 5;
 			PlayerPrefs.SetInt("LoadLevel",5);
 			LodingPanel.SetActive(true);
 			Application.LoadLevel(1);
 		}
-		if(a=="Level6")
+		if(buttonName=="Level6")
 		{
 			GameController.assignedLevel = 6;
 			PlayerPrefs.SetInt("LoadLevel",6);
 			LodingPanel.SetActive(true);
 			Application.LoadLevel(1);
 		}
-		if(a=="Level7")
+		if(buttonName=="Level7")
 		{
 			GameController.assignedLevel = 7;
 			PlayerPrefs.SetInt("LoadLevel",7);
 			LodingPanel.SetActive(true);
 			Application.LoadLevel(1);
 		}
-		if(a=="Level8")
+		if(buttonName=="Level8")
 		{
 			GameController.assignedLevel = 7;
 			PlayerPrefs.SetInt("LoadLevel",8);
 			LodingPanel.SetActive(true);
 			Application.LoadLevel(1);
 		}
-		if(a=="Level9")
+		if(buttonName=="Level9")
 		{
 			GameController.assignedLevel = 8;
 			PlayerPrefs.SetInt("LoadLevel",9);
 			LodingPanel.SetActive(true);
 			Application.LoadLevel(1);
 		}
-		if(a=="Level10")
+		if(buttonName=="Level10")
 		{
 			GameController.assignedLevel = 9;
 			PlayerPrefs.SetInt("LoadLevel",10);
 			LodingPanel.SetActive(true);
 			Application.LoadLevel(1);
 		}
-		if(a=="Back")
+		if(buttonName=="Back")
 		{
 			menus[1].SetActive(false);
 			menus[0].SetActive(true);
 		}
-		if(a=="Quit")
+		if(buttonName=="Quit")
 		{
 			Application.Quit();
 		}	
-		if(a=="MoreGames")
+		if(buttonName=="MoreGames")
 		{
 			Application.OpenURL("https://play.google.com/store/apps/developer?id=IxneNia");
 		}
-		if(a=="RateButton")
+		if(buttonName=="RateButton")
 		{  
 			      Application.OpenURL("https://play.google.com/store/apps/details?id=com.ixnenia.elite.sniper.trigger.combat");
 		}
-		if(a=="SoundOn")
+		if(buttonName=="SoundOn")
 		{
 			PlayerPrefs.SetInt("Sound",0);
 			soundonButton.SetActive(false);
 			soundoffButton.SetActive(true);
 		}
-		if(a=="SoundOff")
+		if(buttonName=="SoundOff")
 		{
 			PlayerPrefs.SetInt("Sound",1);
 			soundonButton.SetActive(true);
 			soundoffButton.SetActive(false);
 		}
-		if(a=="MusicOn")
+		if(buttonName=="MusicOn")
 		{
 			PlayerPrefs.SetInt("Music",0);
 			musiconButton.SetActive(false);
 			musicoffButton.SetActive(true);
 		}
-		if(a=="MusicOff")
+		if(buttonName=="MusicOff")
 		{
 			PlayerPrefs.SetInt("Music",1);
 			musiconButton.SetActive(true);
