@@ -54,13 +54,13 @@ public class GameController : MonoBehaviour
         // The spawning of the run before stops, so it neither goes on nor shares enemyInstance.
         StopAllCoroutines();
         // find game object with tag name "Enemy"
-        GameObject[] Enemys = GameObject.FindGameObjectsWithTag("Enemy");
+        GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
   
         // if exist then destroy
-        for (int f = 0; f < Enemys.Length; f++)
+        for (int f = 0; f < enemies.Length; f++)
         {
             // DestroyImmediate removes them at once, so the new spawn check no longer counts them.
-            DestroyImmediate(Enemys[f]);
+            DestroyImmediate(enemies[f]);
         }        
         // Ending or pausing a level sets timeScale to 0. WaitForSeconds in the spawn coroutines
         // uses scaled time and would never finish without this reset.
