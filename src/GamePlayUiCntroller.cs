@@ -170,7 +170,7 @@ public class GamePlayUiCntroller : MonoBehaviour
             Time.timeScale = 0;
             StartCoroutine(SetTimeScaleZero());
         }
-        else if (Time.timeScale > 0 && gamePause && Time.timeScale > 0)
+        else if (Time.timeScale > 0 && gamePause)
         {
             Time.timeScale = 0;
             StartCoroutine(SetTimeScaleZero());
